@@ -6,7 +6,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using MoonSharp.Interpreter;
 using MoonSharp.Interpreter.Interop;
-using SampleClassLibrary;
 
 public class Main : MonoBehaviour
 {
@@ -60,6 +59,7 @@ public class Main : MonoBehaviour
 			wolf.team = 1;
 			human.nextAction = 3f;
 			human.playable = true;
+			GameManager.I.StartEncounter();
 		}
 	}
 

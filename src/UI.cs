@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MoonSharp.Interpreter;
 using UnityEngine;
-using UnityEngine.UI;
 using Newtonsoft.Json;
 using System;
 using System.IO;

@@ -1,0 +1,5 @@
+public class Location
+{
+	public int x;
+	public int y;
+}
