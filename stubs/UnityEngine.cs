@@ -32,7 +32,7 @@ namespace UnityEngine
 			{
 				copy.AddComponent<Renderer>().material = original.renderer.material;
 			}
-			foreach (Transform child in original.children.ToList())
+			foreach (Transform child in original.children)
 			{
 				Copy(child, copy.transform);
 			}
@@ -212,7 +212,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Return, Escape, Space, Period, Equals, Minus,
+		Return, Escape, Space, Period, Equals, Minus,
 		UpArrow, DownArrow, LeftArrow, RightArrow, W, A, S, D,
 		Keypad1, Keypad3, Keypad4, Keypad6, Keypad8, Alpha1, Alpha3, Alpha4, Alpha6, Alpha8,
 		LeftShift, RightShift, LeftAlt, RightAlt, LeftControl, RightControl
