@@ -209,7 +209,7 @@ public class Actor
 		this.coordination+=job.coordinationBonus;
 		this.intelligence+=job.intelligenceBonus;
 		this.creativity+=job.creativityBonus;
-		this.speed-=job.speedBonus;
+		this.speed+=job.speedBonus;
 		this.fortune+=job.fortuneBonus;
 		this.charisma+=job.charismaBonus;
 		this.intuition+=job.intuitionBonus;

@@ -123,8 +123,9 @@ public class GameManager : MonoBehaviour
 
 
 	/// <summary>
-	/// The tile code indexes dungeonTileTypes, so the list order must match the codes. GetLength(0)
-	/// bounds both axes because the grid is square. A blocked move plays StepWall.
+	/// The tile code indexes dungeonTileTypes, so the list order must match the codes. A step off an
+	/// edge wraps to the opposite edge, as UI.Update moves it, so that cell must be walkable. A
+	/// blocked move plays StepWall.
 	/// </summary>
 	public bool IsValidMove(MovementDirections direction)
 	{
@@ -133,6 +134,10 @@ public class GameManager : MonoBehaviour
 			case MovementDirections.Right:
 				if(Player.I.location.x+1>dungeonRaw.GetLength(0)-1)
 				{
+					if(!dungeonTileTypes[dungeonRaw[0, Player.I.location.y]].walkable)
+					{
+						break;
+					}
 					return true;
 				}
 				if(dungeonTileTypes[dungeonRaw[Player.I.location.x+1, Player.I.location.y]].walkable)
@@ -143,6 +148,10 @@ public class GameManager : MonoBehaviour
 			case MovementDirections.Left:
 				if(Player.I.location.x-1<0)
 				{
+					if(!dungeonTileTypes[dungeonRaw[dungeonRaw.GetLength(0)-1, Player.I.location.y]].walkable)
+					{
+						break;
+					}
 					return true;
 				}
 				if(dungeonTileTypes[dungeonRaw[Player.I.location.x-1, Player.I.location.y]].walkable)
@@ -151,8 +160,12 @@ public class GameManager : MonoBehaviour
 				}
 				break;
 			case MovementDirections.Up:
-				if(Player.I.location.y+1>dungeonRaw.GetLength(0)-1)
+				if(Player.I.location.y+1>dungeonRaw.GetLength(1)-1)
 				{
+					if(!dungeonTileTypes[dungeonRaw[Player.I.location.x, 0]].walkable)
+					{
+						break;
+					}
 					return true;
 				}
 				if(dungeonTileTypes[dungeonRaw[Player.I.location.x, Player.I.location.y+1]].walkable)
@@ -163,6 +176,10 @@ public class GameManager : MonoBehaviour
 			case MovementDirections.Down:
 				if(Player.I.location.y-1<0)
 				{
+					if(!dungeonTileTypes[dungeonRaw[Player.I.location.x, dungeonRaw.GetLength(1)-1]].walkable)
+					{
+						break;
+					}
 					return true;
 				}
 				if(dungeonTileTypes[dungeonRaw[Player.I.location.x, Player.I.location.y-1]].walkable)

@@ -222,17 +222,17 @@ public class UI : MonoBehaviour
         //if the current tile is an edge, only calculate the possible ambience
         if(Player.I.location.x-1 < 0 || Player.I.location.x+1 > GameManager.I.dungeonRaw.GetLength(0)-1)
         {
-            // At a horizontal edge the current tile's own sound plays on the edge side, and no
-            // index past the grid is read.
-            if(Player.I.location.x - 1 < 0)
+            // At a horizontal edge only the neighbour inside the grid is heard, and no index past
+            // the grid is read.
+            if(Player.I.location.x - 1 < 0 && GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x + 1, Player.I.location.y]].ambientLocationSound != null)
             {
                
-                MasterAudio.PlaySound3DAtTransform(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y]].ambientLocationSound, Player.I.leftSoundSource);
+                MasterAudio.PlaySound3DAtTransform(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x + 1, Player.I.location.y]].ambientLocationSound, Player.I.rightSoundSource);
             }
-            if (Player.I.location.x + 1 > GameManager.I.dungeonRaw.GetLength(0) - 1)
+            if (Player.I.location.x + 1 > GameManager.I.dungeonRaw.GetLength(0) - 1 && GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x - 1, Player.I.location.y]].ambientLocationSound != null)
             {
                 
-                MasterAudio.PlaySound3DAtTransform(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y]].ambientLocationSound, Player.I.rightSoundSource);
+                MasterAudio.PlaySound3DAtTransform(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x - 1, Player.I.location.y]].ambientLocationSound, Player.I.leftSoundSource);
             }
 
         }
@@ -250,15 +250,15 @@ public class UI : MonoBehaviour
         }
          
         
-        //we check vertically no matter what.
-        if(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y + 1]].ambientLocationSound != null)
+        //we check vertically on each side that is inside the grid.
+        if(Player.I.location.y + 1 < GameManager.I.dungeonRaw.GetLength(1) && GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y + 1]].ambientLocationSound != null)
         {
             // The neighbour's sound name gets "Up" or "Down" appended, so Master Audio needs a
             // sound under that suffixed name.
             MasterAudio.PlaySound3DAtTransform(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y+1]].ambientLocationSound + "Up", Player.I.upSoundSource);
         }
 
-        if (GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y-1]].ambientLocationSound != null)
+        if (Player.I.location.y - 1 >= 0 && GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y-1]].ambientLocationSound != null)
         {
             MasterAudio.PlaySound3DAtTransform(GameManager.I.dungeonTileTypes[GameManager.I.dungeonRaw[Player.I.location.x, Player.I.location.y - 1]].ambientLocationSound + "Down", Player.I.downSoundSource);
         }
@@ -314,7 +314,7 @@ public class UI : MonoBehaviour
                 {
                     // Moving off one edge wraps to the opposite edge. Here, stepping up from the
                     // last row lands on row 0.
-                    if (Player.I.location.y + 1 > GameManager.I.dungeonRaw.GetLength(0) - 1)
+                    if (Player.I.location.y + 1 > GameManager.I.dungeonRaw.GetLength(1) - 1)
                     {
                         Player.I.location.y = 0;
                     }
@@ -341,7 +341,7 @@ public class UI : MonoBehaviour
                 {
                     if (Player.I.location.y - 1 < 0)
                     {
-                        Player.I.location.y = GameManager.I.dungeonRaw.GetLength(0) - 1;
+                        Player.I.location.y = GameManager.I.dungeonRaw.GetLength(1) - 1;
                     }
                     else
                     {
@@ -412,7 +412,7 @@ public class UI : MonoBehaviour
                 TTS.I.Speak(currentMenu.MenuItems[menuIndex].name, true);
             }
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        if (Input.GetKeyDown(KeyCode.Return) && GameManager.I.state == GameStates.AtMenu)
         {
             // The modifiers are rebuilt before the item's action runs, so ChoseEnemy reads the
             // keys held at this Enter press and not at an earlier one.
@@ -449,6 +449,8 @@ public class UI : MonoBehaviour
             {
                 activeModifiers.Add(Modifiers.Control);
             }
+            // The item's menu switch is read now, before its action can load another menu.
+            string changeToMenu = currentMenu.MenuItems[menuIndex].changeToMenu;
             // NoScript menus run the item's C# itemAction. Other menus look up the item's function
             // name in uiScript's globals, so that name must be defined by the menu's script file.
             if (currentMenu.NoScript)
@@ -464,9 +466,9 @@ public class UI : MonoBehaviour
             }
             // The menu switch happens after the action has run, so an action can still read the
             // current menu and menuIndex.
-            if (currentMenu.MenuItems[menuIndex].changeToMenu != null)
+            if (changeToMenu != null)
             {
-                LoadMenu(currentMenu.MenuItems[menuIndex].changeToMenu);
+                LoadMenu(changeToMenu);
             }
         }
         //closing the menu

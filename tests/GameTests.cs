@@ -147,6 +147,8 @@ public class GameTests
 		Assert.Equal(GameStates.AtMenu, gameManager.state);
 		yield return "Escape";
 		Assert.Equal(GameStates.InGame, gameManager.state);
+		// In play, Return runs no menu item.
+		yield return "Return";
 		yield return "Escape";
 		yield return "Return";
 		Assert.Equal(GameStates.InGame, gameManager.state);
@@ -167,7 +169,7 @@ public class GameTests
 	public void WalkingStepsOntoWalkableCellsAndNotIntoWalls()
 	{
 		List<string> spoken = Play("Return", Walk());
-		Assert.Equal(new[] { "Sound Step at Player", "Sound StepWall at Player", "Sound StepStone at Player" }, output.Where(l => l.StartsWith("Sound Step")));
+		Assert.Equal(new[] { "Sound Step at Player", "Sound StepWall at Player", "Sound StepStone at Player", "Sound Step at Player", "Sound StepWall at Player" }, output.Where(l => l.StartsWith("Sound Step")));
 		Assert.Contains("Sound StairsUp at UpSoundSource", output);
 		Assert.StartsWith("You enter ", spoken.Last());
 	}
@@ -188,6 +190,12 @@ public class GameTests
 		Assert.Equal(8, player.location.x);
 		yield return "DownArrow";
 		Assert.Equal(8, player.location.y);
+		// Onto the top row, then off it: the step would wrap onto the bottom row's wall.
+		map[8, 14] = map[8, 15] = 1;
+		player.location.y = 14;
+		yield return "UpArrow";
+		yield return "UpArrow";
+		Assert.Equal(15, player.location.y);
 	}
 
 	[Fact]

@@ -46,11 +46,11 @@ public class RuleTests
 	[Fact]
 	public void SetPrimaryJobAddsItsBonusesAndRefillsHp()
 	{
-		Actor human = new Actor { strength = 10, coordination = 10, hp = 3, hpCurrent = 1 };
-		Job fighter = new Job { type = JobTypes.Fighter, strengthBonus = 2, coordinationBonus = 1, hpBonus = 20 };
+		Actor human = new Actor { strength = 10, coordination = 10, speed = 4, hp = 3, hpCurrent = 1 };
+		Job fighter = new Job { type = JobTypes.Fighter, strengthBonus = 2, coordinationBonus = 1, speedBonus = 1, hpBonus = 20 };
 		human.SetPrimaryJob(fighter);
 		Assert.Same(fighter, human.primaryJob);
-		Assert.Equal(new float[] { 12, 11, 20, 20 }, new[] { human.strength, human.coordination, human.hp, human.hpCurrent });
+		Assert.Equal(new float[] { 12, 11, 5, 20, 20 }, new[] { human.strength, human.coordination, human.speed, human.hp, human.hpCurrent });
 	}
 
 	[Fact]
