@@ -80,8 +80,8 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		// Integer division puts the player at the centre: size 16 gives (8,8).
-		Player.I.location.x = (int)(size / 2);
-		Player.I.location.y = (int)(size / 2);
+		Player.I.location.x = size / 2;
+		Player.I.location.y = size / 2;
 		// Recreating the parent destroys every tile from the previous dungeon along with it.
 		GameObject tiles = GameObject.Find("DungeonTileParent");
 		if(tiles==null)

@@ -71,8 +71,7 @@ public class Main : MonoBehaviour
 	{
 		string path = Path.GetFullPath(".") + "/Entities/" + name + ".txt";
 		string json = System.IO.File.ReadAllText(path);
-		T obj = JsonConvert.DeserializeObject<T>(json);
-		return obj;
+		return JsonConvert.DeserializeObject<T>(json);
 	}
 
 	public void GenerateDungeon()

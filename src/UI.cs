@@ -154,7 +154,6 @@ public class UI : MonoBehaviour
     public int ChooseTarget()
     {
         LoadMenu("EnemyTarget");
-        DynValue firstCheck = GameManager.I.encounterScript.Call(GameManager.I.encounterScript.Globals["GetMyEnemyList"], Encounter.I.activeActor);
         List<Actor> enemyTargetable = GameManager.I.encounterScript.Call(GameManager.I.encounterScript.Globals["GetMyEnemyList"], Encounter.I.activeActor).ToObject<List<Actor>>();
         // The items loaded from the EnemyTarget file are replaced by one item per targetable
         // enemy. These items carry an itemAction and no function name, so Enter only reaches them
@@ -165,7 +164,7 @@ public class UI : MonoBehaviour
             MenuItems mi = new MenuItems();
             mi.name = a.name;
             mi.itemObject = a;
-            mi.itemAction = (Action)ChoseEnemy;
+            mi.itemAction = ChoseEnemy;
             currentMenu.MenuItems.Add(mi);
         }
         // menuIndex is already 0 because LoadMenu reset it.
@@ -461,8 +460,7 @@ public class UI : MonoBehaviour
             else if (currentMenu.MenuItems[menuIndex].function != null)
             {
                     string func = currentMenu.MenuItems[menuIndex].function;
-                    DynValue dy = uiScript.Call(uiScript.Globals[func]);
-                    int num = 1;
+                    uiScript.Call(uiScript.Globals[func]);
             }
             // The menu switch happens after the action has run, so an action can still read the
             // current menu and menuIndex.
