@@ -66,10 +66,10 @@ public class Actor
 
 	public List<BodyPart> BodyPartsAtLocation(BodyPartLocation location)
 	{
-		var bodyPart = from b in body
+		var bodyParts = from b in body
 			where b.location == location
 				select b;
-		return bodyPart.ToList();
+		return bodyParts.ToList();
 	}
 
 	/// <summary>
@@ -84,8 +84,7 @@ public class Actor
 		{
 			foreach(BodyPart bp in myPart.attached)
 			{
-				List<BodyPart> new_bodyParts = GetAttachedBodyParts(bp);
-				bodyParts.AddRange(new_bodyParts);
+				bodyParts.AddRange(GetAttachedBodyParts(bp));
 			}
 		}
 		return bodyParts;
@@ -117,13 +116,13 @@ public class Actor
 		{
 			allParts.AddRange(GetAttachedBodyParts(part));
 		}
-		List<BodyPart> bodyPart = (from b in allParts
+		List<BodyPart> bodyParts = (from b in allParts
 			where b.location == myLocation
 				select b).ToList();
-		if (bodyPart.Count == 0)
+		if (bodyParts.Count == 0)
 			return GetRandomBodyPart();
-		int index = UnityEngine.Random.Range(0, bodyPart.Count);
-		return bodyPart[index];
+		int index = UnityEngine.Random.Range(0, bodyParts.Count);
+		return bodyParts[index];
 	}
 
 	/// <summary>
