@@ -43,12 +43,12 @@ public class UI : MonoBehaviour
         TTS.I.Speak(currentMenu.MenuName + " " + currentMenu.MenuItems[menuIndex].name, false);
     }
 
-    public void LoadMenu(string menuJson)
+    public void LoadMenu(string menuName)
     {
         // Both files are read from Entities/Menu under the working directory: "<name>.txt" holds
         // the menu JSON and "<name>Script.txt" holds its Lua.
-        string menuPath = System.IO.Path.GetFullPath(".") + "/Entities/Menu/" + menuJson + ".txt";
-        string menuScriptPath = System.IO.Path.GetFullPath(".") + "/Entities/Menu/" + menuJson + "Script.txt";
+        string menuPath = System.IO.Path.GetFullPath(".") + "/Entities/Menu/" + menuName + ".txt";
+        string menuScriptPath = System.IO.Path.GetFullPath(".") + "/Entities/Menu/" + menuName + "Script.txt";
 
         string menuJsonText = System.IO.File.ReadAllText(menuPath);
         if(currentMenu != null)
